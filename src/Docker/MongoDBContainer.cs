@@ -1,0 +1,55 @@
+using System.Threading;
+using System.Threading.Tasks;
+using Ductus.FluentDocker.Builders;
+
+namespace Solribex.Testing.Docker
+{
+    /// <summary>
+    /// MongoDB on its default port, ready once that port accepts TCP.
+    /// </summary>
+    public class MongoDBContainer : BaseContainer
+    {
+        /// <summary>
+        /// Milliseconds allowed for the port to open.
+        /// </summary>
+        private const int DefaultListeningTimeout = 45000;
+        private const int DefaultPort = 27017;
+        private const string ImageName = "mongo";
+
+        public MongoDBContainer(bool fastStartup) 
+            : base(CreateMongoBuilder(fastStartup))
+        {
+        }
+
+        private static ContainerBuilder CreateMongoBuilder(bool fastStartup)
+        {
+            var builder = new Builder()
+                .UseHost()
+                .UseNative()
+                .UseContainer()
+                .UseImage(ImageName)
+                .ExposePort(DefaultPort, DefaultPort);
+
+            // Fast startup passes the flags "--smallfiles" and "--nojournal" to the image's
+            // command.
+            if (fastStartup)
+                builder = builder.Command(ImageName, "--smallfiles", "--nojournal");
+
+            return builder;
+        }
+
+        #region Base overrides
+
+        public override void WaitStartup()
+        {
+            WaitListening("localhost", DefaultPort, DefaultListeningTimeout);
+        }
+
+        public override Task WaitStartupAsync(CancellationToken cancellationToken)
+        {
+            return WaitListeningAsync("localhost", DefaultPort, DefaultListeningTimeout, cancellationToken);
+        }
+
+        #endregion
+    }
+}
