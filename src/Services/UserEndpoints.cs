@@ -1,5 +1,4 @@
 using Solribex.SOA.Services;
-using Solribex.SOA.Services.Security;
 using Solribex.Testing.Entities;
 
 namespace Solribex.Testing.Services
