@@ -1,0 +1,102 @@
+using System;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using Npgsql;
+using Solribex.Testing.Docker;
+using Xunit;
+
+namespace Solribex.Testing.Tests
+{
+    /// <summary>
+    /// The containers publish fixed ports, so their tests run one at a time.
+    /// </summary>
+    [CollectionDefinition(nameof(ContainerCollection), DisableParallelization = true)]
+    public class ContainerCollection
+    {
+    }
+
+    [Collection(nameof(ContainerCollection))]
+    public class ContainerTests
+    {
+        private static bool Accepts(int port)
+        {
+            using var client = new TcpClient();
+            try
+            {
+                client.Connect("localhost", port);
+                return true;
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
+        }
+
+        [Fact]
+        public async Task RedisStartsWaitsAndStops()
+        {
+            var redis = new RedisContainer();
+            using (redis.Start())
+                redis.WaitStartup();
+            Assert.False(Accepts(6379));
+
+            redis = new RedisContainer();
+            using (await redis.StartAsync(CancellationToken.None))
+                await redis.WaitStartupAsync();
+            Assert.False(Accepts(6379));
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public async Task PostgreSqlAnswersAQuery(bool usePostGIS)
+        {
+            var postgres = new PostgreSqlContainer(usePostGIS);
+            using (postgres.Start())
+            {
+                if (usePostGIS)
+                    await postgres.WaitStartupAsync();
+                else
+                    postgres.WaitStartup();
+
+                using var cnx = new NpgsqlConnection(PostgreSqlContainer.ConnectionString);
+                cnx.Open();
+                using var cmd = new NpgsqlCommand("SELECT 1", cnx);
+                Assert.Equal(1, cmd.ExecuteScalar());
+            }
+            Assert.False(Accepts(5432));
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void MongoDBStartsAndStops(bool fastStartup)
+        {
+            var mongo = new MongoDBContainer(fastStartup);
+            using (mongo.Start())
+                mongo.WaitStartup();
+            Assert.False(Accepts(27017));
+        }
+
+        [Fact]
+        public async Task ContainersNeverStartedFailTheirWait()
+        {
+            var ex = await Assert.ThrowsAsync<InvalidOperationException>(() => new RedisContainer().WaitStartupAsync());
+            Assert.Equal("Could not connect to localhost:6379", ex.Message);
+
+            var timeout = Assert.Throws<TimeoutException>(() => new PostgreSqlContainer().WaitStartup());
+            Assert.StartsWith("Timeout waiting for Postgres instance startup", timeout.Message);
+        }
+
+        [Fact]
+        public void CancelledTokensGiveCancelledTasks()
+        {
+            var cancelled = new CancellationToken(true);
+            var redis = new RedisContainer();
+            Assert.True(redis.StartAsync(cancelled).IsCanceled);
+            Assert.True(redis.WaitStartupAsync(cancelled).IsCanceled);
+            Assert.False(Accepts(6379));
+        }
+    }
+}
