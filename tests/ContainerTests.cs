@@ -8,15 +8,7 @@ using Xunit;
 
 namespace Solribex.Testing.Tests
 {
-    /// <summary>
-    /// The containers publish fixed ports, so their tests run one at a time.
-    /// </summary>
-    [CollectionDefinition(nameof(ContainerCollection), DisableParallelization = true)]
-    public class ContainerCollection
-    {
-    }
-
-    [Collection(nameof(ContainerCollection))]
+    [Collection(nameof(SerialCollection))]
     public class ContainerTests
     {
         private static bool Accepts(int port)

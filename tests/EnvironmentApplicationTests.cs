@@ -6,14 +6,14 @@ using Xunit;
 namespace Solribex.Testing.Tests
 {
     /// <summary>
-    /// Runs apart from the other tests, since one test changes PATH.
+    /// Tests that change PATH or publish fixed ports run one at a time, apart from the others.
     /// </summary>
-    [CollectionDefinition(nameof(SearchPathCollection), DisableParallelization = true)]
-    public class SearchPathCollection
+    [CollectionDefinition(nameof(SerialCollection), DisableParallelization = true)]
+    public class SerialCollection
     {
     }
 
-    [Collection(nameof(SearchPathCollection))]
+    [Collection(nameof(SerialCollection))]
     public class EnvironmentApplicationTests
     {
         private const string Nowhere = "no-such-tool-anywhere";
