@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
@@ -72,11 +73,22 @@ namespace Solribex.Testing.Tests
         }
 
         [Fact]
-        public async Task ContainersNeverStartedFailTheirWait()
+        public async Task WaitsForAPortThatOpensLate()
         {
-            var ex = await Assert.ThrowsAsync<InvalidOperationException>(() => new RedisContainer().WaitStartupAsync());
-            Assert.Equal("Could not connect to localhost:6379", ex.Message);
+            var redis = new RedisContainer();
+            foreach (var wait in new Func<Task>[] { () => Task.Run(redis.WaitStartup), redis.WaitStartupAsync })
+            {
+                var listener = new TcpListener(IPAddress.Loopback, 6379);
+                var opening = Task.Delay(500).ContinueWith(_ => listener.Start());
+                await wait();
+                await opening;
+                listener.Stop();
+            }
+        }
 
+        [Fact]
+        public void ContainersNeverStartedFailTheirWait()
+        {
             var timeout = Assert.Throws<TimeoutException>(() => new PostgreSqlContainer().WaitStartup());
             Assert.StartsWith("Timeout waiting for Postgres instance startup", timeout.Message);
         }

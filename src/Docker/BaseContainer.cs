@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
@@ -94,18 +95,32 @@ namespace Solribex.Testing.Docker
         #region Helpers
 
         /// <summary>
-        /// Makes one connection attempt bounded by milliseconds rather than retrying.
+        /// Retries a refused connection until it succeeds or milliseconds have passed.
         /// </summary>
         protected static void WaitListening(
             string host,
             int port,
             int milliseconds)
         {
-            var connectionAttempt = new TcpClient();
-            var connectionEstablished = connectionAttempt.ConnectAsync(host, port).Wait(milliseconds);
-            var connected = connectionAttempt.Connected;
-
-            connectionAttempt.Dispose();
+            var clock = Stopwatch.StartNew();
+            bool connectionEstablished, connected;
+            do
+            {
+                using (var connectionAttempt = new TcpClient())
+                {
+                    try
+                    {
+                        connectionEstablished = connectionAttempt.ConnectAsync(host, port).Wait(Math.Max(0, milliseconds - (int)clock.ElapsedMilliseconds));
+                    }
+                    catch (AggregateException ex) when (ex.InnerException is SocketException)
+                    {
+                        // Refused while the service is not yet listening.
+                        connectionEstablished = false;
+                        Thread.Sleep(100);
+                    }
+                    connected = connectionAttempt.Connected;
+                }
+            } while (!connected && clock.ElapsedMilliseconds < milliseconds);
 
             // Not being connected is checked first, so a timeout also surfaces as
             // InvalidOperationException.
@@ -127,12 +142,21 @@ namespace Solribex.Testing.Docker
             // The delay also ends on cancellation, which is rethrown once the client is disposed.
             var timeoutTask = Task.Delay(milliseconds, cancellationToken);
 
-            var client = new TcpClient();
-            var connectTask = client.ConnectAsync(host, port);
-            var firstTask = await Task.WhenAny(connectTask, timeoutTask).ConfigureAwait(false);
+            Task connectTask, firstTask;
+            bool connected;
+            do
+            {
+                var client = new TcpClient();
+                connectTask = client.ConnectAsync(host, port);
+                firstTask = await Task.WhenAny(connectTask, timeoutTask).ConfigureAwait(false);
 
-            var connected = client.Connected;
-            client.Dispose();
+                connected = client.Connected;
+                client.Dispose();
+
+                // Refused while the service is not yet listening: try again shortly.
+                if (!connected && firstTask == connectTask)
+                    await Task.WhenAny(Task.Delay(100), timeoutTask).ConfigureAwait(false);
+            } while (!connected && !timeoutTask.IsCompleted);
 
             cancellationToken.ThrowIfCancellationRequested();
 

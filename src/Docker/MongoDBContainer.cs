@@ -30,10 +30,9 @@ namespace Solribex.Testing.Docker
                 .UseImage(ImageName)
                 .ExposePort(DefaultPort, DefaultPort);
 
-            // Fast startup passes the flags "--smallfiles" and "--nojournal" to the image's
-            // command.
+            // Fast startup runs the mongod server with the flags "--smallfiles" and "--nojournal".
             if (fastStartup)
-                builder = builder.Command(ImageName, "--smallfiles", "--nojournal");
+                builder = builder.Command("mongod", "--smallfiles", "--nojournal");
 
             return builder;
         }
