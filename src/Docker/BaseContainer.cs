@@ -14,9 +14,6 @@ namespace Solribex.Testing.Docker
     public abstract class BaseContainer
     {
         private readonly ContainerBuilder builder;
-        /// <summary>
-        /// Not read or written by the shown code.
-        /// </summary>
         private int disposeCount;
 
         protected BaseContainer(
