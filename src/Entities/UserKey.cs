@@ -162,9 +162,8 @@ namespace Solribex.Testing.Entities
             while (enumerator.MoveNext())
             {
                 var entry = enumerator.Current;
-                var propertyName = entry.Name;
                 
-                switch (propertyName)
+                switch (entry.Name)
                 {
                     case "Id":
                         Id = info.GetInt64(entry.Name);
