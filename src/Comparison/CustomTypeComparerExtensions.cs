@@ -1,7 +1,6 @@
-using System;
 using System.Collections.Generic;
-using System.Data.SqlTypes;
 using KellermanSoftware.CompareNetObjects;
+using KellermanSoftware.CompareNetObjects.TypeComparers;
 
 namespace Solribex.Testing.Comparison
 {
@@ -11,7 +10,7 @@ namespace Solribex.Testing.Comparison
         /// Adds the tolerant DateTime rule to a comparer list, such as a config's custom comparers.
         /// </summary>
         public static void AddDateTimeComparer(
-            this List<KellermanSoftware.CompareNetObjects.TypeComparers.BaseTypeComparer> customComparers)
+            this List<BaseTypeComparer> customComparers)
         {
             customComparers.Add(new DateTimeComparer(RootComparerFactory.GetRootComparer()));
         }

@@ -1,5 +1,4 @@
 using System;
-using System.Data.SqlTypes;
 using KellermanSoftware.CompareNetObjects;
 using KellermanSoftware.CompareNetObjects.TypeComparers;
 
