@@ -21,12 +21,12 @@ namespace Solribex.Testing.Comparison
         
         public override void CompareType(CompareParms parms)
         {
-            var result1 = (DateTime)parms.Object1;
-            var result2 = (DateTime)parms.Object2;
+            var date1 = (DateTime)parms.Object1;
+            var date2 = (DateTime)parms.Object2;
 
             // UTC conversion keeps the same instant in different kinds from showing as a
             // difference.
-            if (Math.Abs((result1.ToUniversalTime() - result2.ToUniversalTime()).TotalMilliseconds) > parms.Config.MaxMillisecondsDateDifference)
+            if (Math.Abs((date1.ToUniversalTime() - date2.ToUniversalTime()).TotalMilliseconds) > parms.Config.MaxMillisecondsDateDifference)
                 AddDifference(parms);
         }
     }
