@@ -80,9 +80,15 @@ namespace Solribex.Testing.Tests
             {
                 var listener = new TcpListener(IPAddress.Loopback, 6379);
                 var opening = Task.Delay(500).ContinueWith(_ => listener.Start());
-                await wait();
-                await opening;
-                listener.Stop();
+                try
+                {
+                    await wait();
+                }
+                finally
+                {
+                    await opening;
+                    listener.Stop();
+                }
             }
         }
 
